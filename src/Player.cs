@@ -183,12 +183,12 @@ public class Player : MonoBehaviour
 	public int PreviousWaypoint ()
 	{
 		previousWaypoint = currentWaypoint - 1;
-		// On the outer lane, 0 steps back to Length - 1.
+		// Each lane's first point steps back to its last: 0 to Length - 1, 1000 to 1000 + Length - 1.
 		if (previousWaypoint < 0)
 			previousWaypoint = (WaypointScript.Length - 1);
 		
-		if ((previousWaypoint >= 1000) && (previousWaypoint < 2000) && (previousWaypoint >= 1000 + WaypointScript.Length)) 
-			previousWaypoint = (1000 + i);
+		if (previousWaypoint == 999) 
+			previousWaypoint = (1000 + WaypointScript.Length - 1);
 		
 		return previousWaypoint;
 	}

@@ -35,8 +35,9 @@ public class JobTests
 		for (int frame = 0; passed.Last () != point; frame++) {
 			Assert.True (frame < 6000, "never reached " + point + ", passed " + string.Join (" ", passed));
 			race.Run (input);
-			if (Nearest (car) != passed.Last ())
-				passed.Add (Nearest (car));
+			int nearest = Nearest (car);
+			if (nearest != passed.Last ())
+				passed.Add (nearest);
 		}
 		return passed;
 	}

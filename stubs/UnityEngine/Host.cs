@@ -24,7 +24,7 @@ namespace UnityEngine
 
 		public static float GetAxis (string axisName) => axes.TryGetValue (axisName, out float value) ? value : 0;
 		public static bool GetKey (string name) => held.Contains (name);
-		public static bool GetKey (KeyCode key) => held.Contains (key.ToString ());
+		public static bool GetKey (KeyCode key) => GetKey (key.ToString ());
 		public static bool GetButton (string buttonName) => held.Contains (buttonName);
 		public static bool GetButtonUp (string buttonName) => heldBefore.Contains (buttonName) && !held.Contains (buttonName);
 	}

@@ -91,14 +91,14 @@ public class Player : MonoBehaviour
 		if (currentWaypoint == 1000 || currentWaypoint == 1)
 		{
 			// The target stays at 1000 or 1 for many steps, so the flag allows one count per pass
-			// until the target reaches 1001 or 2.
+			// until the target reaches 1002 or 2, past the change of lanes between 1001 and 1.
 			if(bLapTrigger == false)
 			{
 				Car1Laps++;
 				bLapTrigger = true;
 			}
 		}
-		if (currentWaypoint == 1001 || currentWaypoint == 2)
+		if (currentWaypoint == 1002 || currentWaypoint == 2)
 		{
 			bLapTrigger = false;
 		}

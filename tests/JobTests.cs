@@ -82,6 +82,7 @@ public class JobTests
 		race.Run ("5; Mouse ScrollWheel=-0.1");
 		// Heading for 1001, the car swaps to the outer lane's point 1.
 		Assert.Equal (new[] { 1000, 1, 2 }, DriveTo (Car1, 2, "1; Fire1").TakeLast (3));
+		Assert.Equal ("0", Shown ("Car 1 - Lap Counter: "));
 		race.Run ("1");
 		// Held again from 2 on, it does nothing until point 12, then stays on the inner lane past 1014.
 		List<int> passed = DriveTo (Car1, 1015, "1; Fire1");

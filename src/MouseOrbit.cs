@@ -1,8 +1,6 @@
 using System;
-using System.Diagnostics;
 using UnityEngine; 
 
-using Debug = UnityEngine.Debug;
 [Serializable]
 [AddComponentMenu("Camera-Control/Mouse Orbit")]
 public class MouseOrbit : MonoBehaviour {

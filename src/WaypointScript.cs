@@ -13,35 +13,35 @@ public class WaypointScript : MonoBehaviour
 		var myWaypoints = waypointContainer.GetComponentsInChildren (typeof(Transform));
 		// GetComponentsInChildren returns the container's own Transform first, and starting at -1
 		// skips it.
-		int temp = -1;
+		int index = -1;
 		foreach (Transform tr  in  myWaypoints) 
 		{ 
-			if (temp > -1) 
+			if (index > -1) 
 			{ 
-				waypoints [temp] = tr.transform; 
+				waypoints [index] = tr.transform; 
 				tr.active = false;
 			} 
 			
-			temp = temp + 1; 
+			index = index + 1; 
 		}
 
 		GameObject waypointContainer2 = GameObject.Find ("WaypointsInner");
 		var myWaypoints2 = waypointContainer2.GetComponentsInChildren (typeof(Transform));
-		temp = -1;
+		index = -1;
 		foreach (Transform tr  in  myWaypoints2) 
 		{ 
-			if (temp > -1) 
+			if (index > -1) 
 			{ 
 				// Inner points start at index 1000, so each lane must hold fewer than 1000 points.
-				waypoints [temp+1000] = tr.transform; 
+				waypoints [index+1000] = tr.transform; 
 				tr.active = false;
 			} 
 			
-			temp = temp + 1; 
+			index = index + 1; 
 		}
 		
 		// Set from the inner lane alone but used to wrap both lanes, so both containers need equal
 		// point counts.
-		Length = temp;
+		Length = index;
 	}
 }

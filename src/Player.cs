@@ -143,13 +143,12 @@ public class Player : MonoBehaviour
 		Quaternion angle = Quaternion.LookRotation (WaypointScript.waypoints [currentWaypoint].position - WaypointScript.waypoints [PreviousWaypoint ()].position);
 		Quaternion nextAngle = Quaternion.LookRotation (WaypointScript.waypoints [NextWaypoint ()].position - WaypointScript.waypoints [currentWaypoint].position);
 		float w = Quaternion.Angle (angle, nextAngle);
-		Quaternion nextAngle2 = Quaternion.LookRotation (WaypointScript.waypoints [NextWaypoint ()].position - WaypointScript.waypoints [currentWaypoint].position);
 		
 		if (!isBroken) {
 			// A crash happens when the car faces more than 175° off the outgoing segment. It also
 			// happens when it is faster than breakForce, on a turn sharper than breakRotation, and
 			// within breakDistance. With the defaults, speed 13 on a 30° turn at 3 units crashes.
-			if ((Quaternion.Angle (tr.rotation, nextAngle2) <= 175)
+			if ((Quaternion.Angle (tr.rotation, nextAngle) <= 175)
 			    && (speed <= breakForce || w <= breakRotation || Vector3.Distance (tr.position, WaypointScript.waypoints [currentWaypoint].position) >= breakDistance))
 				return;
 			// Advancing first makes PreviousWaypoint the missed corner, so recovery lifts the car

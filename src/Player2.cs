@@ -125,10 +125,9 @@ public class Player2 : MonoBehaviour
 		Quaternion nextAngle = Quaternion.LookRotation (WaypointScript.waypoints [NextWaypoint ()].position - WaypointScript.waypoints [currentWaypoint].position);
 		// w is the turn at the current point, between the incoming and outgoing segments.
 		float w = Quaternion.Angle (angle, nextAngle);
-		Quaternion nextAngle2 = Quaternion.LookRotation (WaypointScript.waypoints [NextWaypoint ()].position - WaypointScript.waypoints [currentWaypoint].position);
 		
 		if (!isBroken) {
-			if ((Quaternion.Angle (tr.rotation, nextAngle2) <= 175)
+			if ((Quaternion.Angle (tr.rotation, nextAngle) <= 175)
 			    && (speed <= breakForce || w <= breakRotation || Vector3.Distance (tr.position, WaypointScript.waypoints [currentWaypoint].position) >= breakDistance))
 				return;
 			// Advancing first makes PreviousWaypoint the corner where the crash happened.

@@ -142,14 +142,14 @@ public class Player : MonoBehaviour
 		//  breaking routine
 		Quaternion angle = Quaternion.LookRotation (WaypointScript.waypoints [currentWaypoint].position - WaypointScript.waypoints [PreviousWaypoint ()].position);
 		Quaternion nextAngle = Quaternion.LookRotation (WaypointScript.waypoints [NextWaypoint ()].position - WaypointScript.waypoints [currentWaypoint].position);
-		float w = Quaternion.Angle (angle, nextAngle);
+		float turnAngle = Quaternion.Angle (angle, nextAngle);
 		
 		if (!isBroken) {
 			// A crash happens when the car faces more than 175° off the outgoing segment. It also
 			// happens when it is faster than breakForce, on a turn sharper than breakRotation, and
 			// within breakDistance. With the defaults, speed 13 on a 30° turn at 3 units crashes.
 			if ((Quaternion.Angle (tr.rotation, nextAngle) <= 175)
-			    && (speed <= breakForce || w <= breakRotation || Vector3.Distance (tr.position, WaypointScript.waypoints [currentWaypoint].position) >= breakDistance))
+			    && (speed <= breakForce || turnAngle <= breakRotation || Vector3.Distance (tr.position, WaypointScript.waypoints [currentWaypoint].position) >= breakDistance))
 				return;
 			// Advancing first makes PreviousWaypoint the missed corner, so recovery lifts the car
 			// fixRaiseHeight above it.

@@ -123,12 +123,12 @@ public class Player2 : MonoBehaviour
 		//  breaking routine
 		Quaternion angle = Quaternion.LookRotation (WaypointScript.waypoints [currentWaypoint].position - WaypointScript.waypoints [PreviousWaypoint ()].position);
 		Quaternion nextAngle = Quaternion.LookRotation (WaypointScript.waypoints [NextWaypoint ()].position - WaypointScript.waypoints [currentWaypoint].position);
-		// w is the turn at the current point, between the incoming and outgoing segments.
-		float w = Quaternion.Angle (angle, nextAngle);
+		// The turn at the current point, between the incoming and outgoing segments.
+		float turnAngle = Quaternion.Angle (angle, nextAngle);
 		
 		if (!isBroken) {
 			if ((Quaternion.Angle (tr.rotation, nextAngle) <= 175)
-			    && (speed <= breakForce || w <= breakRotation || Vector3.Distance (tr.position, WaypointScript.waypoints [currentWaypoint].position) >= breakDistance))
+			    && (speed <= breakForce || turnAngle <= breakRotation || Vector3.Distance (tr.position, WaypointScript.waypoints [currentWaypoint].position) >= breakDistance))
 				return;
 			// Advancing first makes PreviousWaypoint the corner where the crash happened.
 			currentWaypoint = NextWaypoint ();
